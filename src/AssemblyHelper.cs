@@ -27,8 +27,9 @@ namespace CYBEREL.Common.Lib.Helpers
         static public string GetFileName(Assembly asm)
         {
             string sPath = asm.GetName().CodeBase.ToString();
+            // "file:///C:/a.dll" gives "C:/a.dll", "file:///tmp/a.dll" keeps its leading "/".
             if (sPath.StartsWith(@"file:///"))
-                sPath = sPath.Remove(0, 8);
+                sPath = sPath.Remove(0, sPath.Length > 9 && sPath[9] == ':' ? 8 : 7);
             else if (sPath.StartsWith(@"file://"))
                 sPath = sPath.Remove(0, 5);
             return sPath;

@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using Xunit;
+
+// The library keeps static state (settings, validation errors, singletons), so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace CYBEREL.Common.Lib.Helpers.Tests
+{
+    /// <summary>
+    /// Files that the tests write beside the test assembly or into a folder of their own.
+    /// </summary>
+    static class TestFiles
+    {
+        public static string Dir
+        {
+            // CodeBase, since the runner loads a shadow copy of the assembly.
+            get { return Path.GetDirectoryName(new System.Uri(typeof(TestFiles).Assembly.CodeBase).LocalPath); }
+        }
+
+        /// <summary>
+        /// Writes the test assembly's own settings file, CYBEREL.Common.Lib.Helpers.Tests.config.
+        /// </summary>
+        public static void WriteOwnConfig(params string[] keysAndValues)
+        {
+            WriteConfig(Path.Combine(Dir, "CYBEREL.Common.Lib.Helpers.Tests.config"), keysAndValues);
+        }
+
+        public static void WriteConfig(string path, params string[] keysAndValues)
+        {
+            StringBuilder sb = new StringBuilder("<?xml version='1.0' encoding='utf-8'?><configuration><appSettings>");
+            for (int i = 0; i < keysAndValues.Length; i += 2)
+                sb.AppendFormat("<add key='{0}' value='{1}'/>", keysAndValues[i], keysAndValues[i + 1]);
+            File.WriteAllText(path, sb.Append("</appSettings></configuration>").ToString());
+        }
+
+        public static string NewDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+    }
+}
