@@ -42,9 +42,9 @@ namespace CYBEREL.Common.Lib.Helpers
                 }
                 //nastav namespace manager
                 XmlNamespaceManager namespaceManager = new XmlNamespaceManager(xDoc.NameTable);
-                // The config prefix has to map to the namespace the config files use. Elements in
+                // The config prefix maps to the embedded schema's target namespace. Elements in
                 // any other namespace are not selected.
-                namespaceManager.AddNamespace("config", "http://www.cyberel.cz/schema/pohodaModuleConfig.xsd");
+                namespaceManager.AddNamespace("config", "http://www.cyberel.cz/schema/PohodaModuleConfig.xsd");
 
                 // naparsujeme nastavene argumenty pro xslt v configu
                 if ((actions & Actions.XsltArguments) == Actions.XsltArguments)

@@ -133,8 +133,7 @@ namespace CYBEREL.Common.Lib.Helpers {
                 // Delete removes the file whether validation passed or threw.
                 if ((type & Validation.Delete) == Validation.Delete)
                     File.Delete(xmlPath);
-                // Relies on _errs from this call; a failed load leaves it empty, so that file is
-                // also deleted.
+                // Relies on _errs from this call, which a failed load fills too.
                 if ((type & Validation.DeleteIfNoErr) == Validation.DeleteIfNoErr && string.IsNullOrEmpty(_errs))
                     File.Delete(xmlPath);
             }
@@ -205,7 +204,8 @@ namespace CYBEREL.Common.Lib.Helpers {
                     throw oex;
                 } catch (Exception ex) {
                     // Validation problems are not thrown here; they go to _errs and are checked
-                    // after loading.
+                    // after loading. A load failure is noted there too.
+                    _errs += ex.Message + "\n";
                     throw new Exception("Validace dokumentu se nezdarila: XML se nepodarilo nacist (nejedna se o XML dokument)", ex);
                 }
             } finally {

@@ -125,8 +125,10 @@ namespace CYBEREL.Common.Lib.Helpers
             //prelozeni vstupu XML dokumentem a pridanim fragmentu
             XslCompiledTransform transDoc = new XslCompiledTransform();
             // If includes are still present here, the compiler resolves them itself against the
-            // stylesheet's base URI.
-            transDoc.Load(xmlDocStep);
+            // stylesheet's base URI. One that the providers missed leaves the stylesheet
+            // unloaded, so that Convert returns null rather than failing in the compiler.
+            if (Unresolved.Count == 0)
+                transDoc.Load(xmlDocStep);
 
             return transDoc;
         }
@@ -183,29 +185,29 @@ namespace CYBEREL.Common.Lib.Helpers
         }
 
         /// <summary>
-        /// Overload that takes the stylesheet as a string together with providers for it. A null or
-        /// empty string yields null without transforming.
+        /// Overload that takes the stylesheet's name together with providers for it. When no
+        /// provider answers, null is returned without transforming.
         /// </summary>
         public static string Convert(XmlReader inputXml, XsltArgumentList arguments, string transformation, List<ResourceProvider> transFileProvider, List<ResourceProvider> includeFilesProvider)
         {
+            string transText = null;
             foreach (ResourceProvider transProvider in transFileProvider)
             {
                 if (transProvider != null)
                 {
-                    // Providers are asked in order; the first non-empty answer stops the loop. The
-                    // answer itself is not stored.
-                    if (!string.IsNullOrEmpty(transProvider(transformation)))
+                    // Providers are asked in order; the first non-empty answer is the stylesheet.
+                    if (!string.IsNullOrEmpty(transText = transProvider(transformation)))
                     {
                         break;
                     }
                 }
             }
-            if (string.IsNullOrEmpty(transformation))
+            if (string.IsNullOrEmpty(transText))
             {
                 return null;
             }
-            // The transformation string is parsed as stylesheet XML.
-            return Convert(inputXml, arguments, XmlReader.Create(new StringReader(transformation)), includeFilesProvider);
+            // The provider's answer is parsed as stylesheet XML.
+            return Convert(inputXml, arguments, XmlReader.Create(new StringReader(transText)), includeFilesProvider);
         }
 
         public static string Convert(XmlDocument inputXml, XmlReader transXml, List<ResourceProvider> includeFilesProvider)

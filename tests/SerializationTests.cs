@@ -1,5 +1,7 @@
 using System.ComponentModel;
 using System.IO;
+using System.Xml;
+using CYBEREL.Common.Lib.Helpers.ModuleConfigHelperGeneratedClasses.PohodaModule;
 using Xunit;
 
 namespace CYBEREL.Common.Lib.Helpers.Tests
@@ -31,6 +33,24 @@ namespace CYBEREL.Common.Lib.Helpers.Tests
             string xml = serializer.Serialize(filter);
             Assert.Contains("WS-StorageModuleConfig.xsd", xml);
             Assert.Equal("f1", serializer.Deserialize(new StringReader(xml)).id);
+        }
+    
+        [Fact]
+        public void Configuration_SerializesToStringAndBackTyped()
+        {
+            configuration config = new configuration();
+            config.XsltArguments = new[] { new XsltArguments() };
+            string changed = null;
+            config.XsltArguments[0].PropertyChanged += delegate(object sender, PropertyChangedEventArgs e) { changed = e.PropertyName; };
+            config.XsltArguments[0].Param = new[] { new Param { name = "firma", value = "ACME" } };
+            Assert.Equal("Param", changed);
+
+            Serializer<configuration> serializer = new Serializer<configuration>();
+            string xml = serializer.Serialize(config);
+            Assert.StartsWith("<?xml", xml);
+            Assert.Contains("http://www.cyberel.cz/schema/PohodaModuleConfig.xsd", xml);
+            configuration back = serializer.Deserialize(XmlReader.Create(new StringReader(xml)));
+            Assert.Equal("ACME", back.XsltArguments[0].Param[0].value);
         }
     }
 }
