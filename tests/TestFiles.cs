@@ -1,4 +1,5 @@
-using System.Collections.Generic;
+using System;
+using System.CodeDom.Compiler;
 using System.IO;
 using System.Text;
 using Xunit;
@@ -33,6 +34,18 @@ namespace CYBEREL.Common.Lib.Helpers.Tests
             for (int i = 0; i < keysAndValues.Length; i += 2)
                 sb.AppendFormat("<add key='{0}' value='{1}'/>", keysAndValues[i], keysAndValues[i + 1]);
             File.WriteAllText(path, sb.Append("</appSettings></configuration>").ToString());
+        }
+
+        /// <summary>
+        /// Compiles C# source into dir/name.dll, for assemblies that only a folder of the test holds.
+        /// </summary>
+        public static string Compile(string dir, string name, string source, params string[] references)
+        {
+            CompilerParameters options = new CompilerParameters(references, Path.Combine(dir, name + ".dll"));
+            CompilerResults result = new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(options, source);
+            if (result.Errors.HasErrors)
+                throw new Exception(result.Errors[0].ToString());
+            return options.OutputAssembly;
         }
 
         public static string NewDir()

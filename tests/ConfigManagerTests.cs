@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace CYBEREL.Common.Lib.Helpers.Tests
+{
+    /// <summary>
+    /// A plug-in's configuration class, as a plug-in derives it.
+    /// </summary>
+    public class PluginConfig : ConfigManager.ConfigClass { }
+
+    public class ConfigManagerTests
+    {
+        // The shared settings are set up once per process; every test here uses the same file.
+        static readonly string SharedFile = Path.Combine(TestFiles.NewDir(), "app.config");
+
+        [Fact]
+        public void SetSetting_IsSavedAndReadBack()
+        {
+            ConfigManager.SetUpAppSettings(SharedFile);
+            Assert.True(File.Exists(SharedFile));
+
+            Assert.True(AppConfigHelper.setSetting("Mesto", "Brno"));
+
+            Assert.Equal("Brno", AppConfigHelper.getSetting("MESTO", ""));
+            Assert.Equal("Brno", ConfigManager.AppSettings["mesto"]);
+            Assert.Contains("key=\"MESTO\" value=\"Brno\"", File.ReadAllText(SharedFile));
+            Assert.True(AppConfigHelper.setSetting("mesTO", "Praha"));
+            Assert.Equal("Praha", new ConfigManager(SharedFile).Settings["Mesto"]);
+        }
+
+        [Fact]
+        public void CheckSaveUAC_TrueOnWritableFile()
+        {
+            ConfigManager.SetUpAppSettings(SharedFile);
+            Assert.True(AppConfigHelper.CheckSaveUAC());
+        }
+
+        [Fact]
+        public void ConfigClass_ReadsConfBesideAssembly()
+        {
+            string confDir = Path.Combine(TestFiles.Dir, "conf");
+            string file = Path.Combine(confDir, "CYBEREL.Common.Lib.Helpers.Tests.xml");
+            if (File.Exists(file))
+                File.Delete(file);
+            Assert.Throws<FileNotFoundException>(() => new PluginConfig().Config);
+
+            Directory.CreateDirectory(confDir);
+            TestFiles.WriteConfig(file, "Port", "8080");
+            Assert.Equal("8080", new PluginConfig().Config["port"]);
+        }
+    }
+}
