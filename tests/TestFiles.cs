@@ -28,6 +28,23 @@ namespace CYBEREL.Common.Lib.Helpers.Tests
             WriteConfig(Path.Combine(Dir, "CYBEREL.Common.Lib.Helpers.Tests.config"), keysAndValues);
         }
 
+        /// <summary>
+        /// Folder of the file logs, which every test that logs points log_path at.
+        /// </summary>
+        public static readonly string LogDir = NewDir();
+
+        /// <summary>
+        /// Writes CYBEREL.config beside the library, where the library's own lookups find it.
+        /// </summary>
+        public static void WriteLibraryConfig(params string[] keysAndValues)
+        {
+            string[] all = new string[keysAndValues.Length + 2];
+            all[0] = "log_path";
+            all[1] = LogDir + "/";
+            keysAndValues.CopyTo(all, 2);
+            WriteConfig(Path.Combine(Dir, "CYBEREL.config"), all);
+        }
+
         public static void WriteConfig(string path, params string[] keysAndValues)
         {
             StringBuilder sb = new StringBuilder("<?xml version='1.0' encoding='utf-8'?><configuration><appSettings>");
