@@ -19,7 +19,6 @@ namespace System.Data.OleDb
     {
         private string _dataSource;
         private bool _header = true;
-        private bool _open;
 
         public OleDbConnection(string connectionString)
         {
@@ -40,12 +39,10 @@ namespace System.Data.OleDb
         {
             if (!File.Exists(_dataSource))
                 throw new FileNotFoundException("Workbook not found", _dataSource);
-            _open = true;
         }
 
         public void Close()
         {
-            _open = false;
         }
 
         public void Dispose()
@@ -70,8 +67,6 @@ namespace System.Data.OleDb
         /// </summary>
         internal Dictionary<string, List<object[]>> ReadSheets()
         {
-            if (!_open)
-                throw new InvalidOperationException("The connection is not open.");
             Dictionary<string, List<object[]>> sheets = new Dictionary<string, List<object[]>>();
             using (FileStream stream = File.OpenRead(_dataSource))
             using (IExcelDataReader reader = ExcelReaderFactory.CreateReader(stream))

@@ -17,7 +17,7 @@ namespace CYBEREL.Common.Lib.Helpers.Tests
         public static string Dir
         {
             // CodeBase, since the runner loads a shadow copy of the assembly.
-            get { return Path.GetDirectoryName(new System.Uri(typeof(TestFiles).Assembly.CodeBase).LocalPath); }
+            get { return Path.GetDirectoryName(new Uri(typeof(TestFiles).Assembly.CodeBase).LocalPath); }
         }
 
         /// <summary>
