@@ -135,10 +135,10 @@ namespace CYBEREL.Common.Lib.Helpers {
             // A random value makes a stale value from an earlier run unable to pass the check.
             Random rnd = new Random();
             int tstVal = rnd.Next();
-            setSetting("testSaveKey", tstVal.ToString());
-            // The read-back can be answered by a per-assembly config holding testSaveKey before
-            // the shared file is reached.
-            return (getSetting("testSaveKey", "") == tstVal.ToString());
+            // A failed save gives false at once, since the value is already in memory. After a
+            // save, the read-back can be answered by a per-assembly config holding testSaveKey
+            // before the shared file is reached.
+            return setSetting("testSaveKey", tstVal.ToString()) && (getSetting("testSaveKey", "") == tstVal.ToString());
         }
     }
 }

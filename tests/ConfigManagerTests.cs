@@ -30,10 +30,25 @@ namespace CYBEREL.Common.Lib.Helpers.Tests
         }
 
         [Fact]
-        public void CheckSaveUAC_TrueOnWritableFile()
+        public void CheckSaveUAC_TrueOnlyWhenTheFileCanBeSaved()
         {
             ConfigManager.SetUpAppSettings(SharedFile);
             Assert.True(AppConfigHelper.CheckSaveUAC());
+
+            // A folder in place of the shared file makes every save fail.
+            string file = ConfigManager.AppSettings.ConfigFile;
+            string saved = File.ReadAllText(file);
+            File.Delete(file);
+            Directory.CreateDirectory(file);
+            try
+            {
+                Assert.False(AppConfigHelper.CheckSaveUAC());
+            }
+            finally
+            {
+                Directory.Delete(file);
+                File.WriteAllText(file, saved);
+            }
         }
 
         [Fact]
