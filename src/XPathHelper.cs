@@ -98,7 +98,7 @@ namespace CYBEREL.Common.Lib.Helpers
                             evaluateResult = selectResult.Evaluate(replaceEvaluateCompiled);
                             if (evaluateResult is XPathNodeIterator)
                             {
-                                replaceValue = ((XPathNodeIterator)evaluateResult).Current.ToString();
+                                replaceValue = ((XPathNodeIterator)evaluateResult).MoveNext() ? ((XPathNodeIterator)evaluateResult).Current.ToString() : null;
                             }
                             else
                             {

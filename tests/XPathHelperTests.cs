@@ -42,6 +42,9 @@ namespace CYBEREL.Common.Lib.Helpers.Tests
                 Apply(n => XPathHelper.AddChild(X("//p"), n, X("@n"), X("concat('<v>', ., '</v>')"))));
             // A node where the value expression selects nothing is skipped.
             Assert.Equal("<p n=\"1\">a</p><p n=\"2\">2</p>", Apply(n => XPathHelper.Modify(X("//p"), n, X("self::*[@n='2']/@n"), "")));
+            // An evaluate that gives a node-set takes its first node; an empty node-set skips the node.
+            Assert.Equal("<p n=\"1\">1</p><p n=\"2\">2</p>", Apply(n => XPathHelper.Modify(X("//p"), n, X("text()"), X("../@n"))));
+            Assert.Equal("<p n=\"1\">a</p><p n=\"2\">b2</p>", Apply(n => XPathHelper.AddChild(X("//p"), n, X("text()"), X("../@n[. = '2']"))));
         }
 
         [Fact]
