@@ -57,7 +57,7 @@ namespace CYBEREL.Common.Lib.Helpers
             // Create an XmlTextWriter using a stream and the encoding
             XmlWriter w = new XmlTextWriter(s, Encoding.UTF8);             
             // Call Serialize, with whatever - object, Xml stream, namespace
-            base.Serialize(w, o);
+            base.Serialize(w, o, namespaces);
             // The writer buffers output, so it must be flushed before rewinding, or the reader
             // sees a short or empty stream.
             w.Flush();

@@ -49,6 +49,8 @@ namespace CYBEREL.Common.Lib.Helpers.Tests
             string xml = serializer.Serialize(config);
             Assert.StartsWith("<?xml", xml);
             Assert.Contains("http://www.cyberel.cz/schema/PohodaModuleConfig.xsd", xml);
+            Assert.DoesNotContain("xmlns:xsi", xml);
+            Assert.DoesNotContain("xmlns:xsd", xml);
             configuration back = serializer.Deserialize(XmlReader.Create(new StringReader(xml)));
             Assert.Equal("ACME", back.XsltArguments[0].Param[0].value);
         }
