@@ -117,8 +117,7 @@ namespace CYBEREL.Common.Lib.Helpers {
                 else
                     ConfigManager.AppSettings.Settings.Add(key, Value);
                 ConfigManager.AppSettings.Save();
-                // The refresh replaces the shared instance, so references to the old ConfigManager
-                // keep the values they had before.
+                // The refresh reads the file again into the same shared instance.
                 ConfigManager.AppSettings.RefreshSettings();
                 return true;
             } catch {

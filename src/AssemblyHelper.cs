@@ -54,7 +54,8 @@ namespace CYBEREL.Common.Lib.Helpers
             // "Foo.dll" with "x.txt" gives "Foo.x.txt".
             string resourceName = Path.ChangeExtension(GetFileNameWithoutPath(asm), "." + resString);
             // A missing resource gives a null stream and the StreamReader constructor throws.
-            return new StreamReader(asm.GetManifestResourceStream(resourceName)).ReadToEnd();
+            using (StreamReader reader = new StreamReader(asm.GetManifestResourceStream(resourceName)))
+                return reader.ReadToEnd();
         }
         /// <summary>
         /// zjisti, zda assembly obsahuje resource
@@ -64,7 +65,8 @@ namespace CYBEREL.Common.Lib.Helpers
         static public bool ContainsResource(Assembly asm, string resString)
         {
             string resourceName = Path.ChangeExtension(GetFileNameWithoutPath(asm), "." + resString);
-            return asm.GetManifestResourceStream(resourceName) != null;
+            using (Stream stream = asm.GetManifestResourceStream(resourceName))
+                return stream != null;
         }
         /// <summary>
         /// vrati vstupni assembly (toho, co bezi)
@@ -88,7 +90,8 @@ namespace CYBEREL.Common.Lib.Helpers
             if (!dir.EndsWith(@"\"))
                 dir += @"\";
             //dam do listu adresaru
-            _assemblyLoaderDir.Add(dir);
+            lock (_syncRoot)
+                _assemblyLoaderDir.Add(dir);
             //handler AssemblyResolve se prirazuje jen jednou
             if (!_assignedAssemblyResolve)
             {
@@ -127,8 +130,12 @@ namespace CYBEREL.Common.Lib.Helpers
             sb.Append("AssemblyHelper - nemohu najit assembly " + args.Name + ", prohledavane cesty:\n");
             string fileName;
             // Folders are searched in registration order; the same folder registered twice is
-            // searched twice.
-            foreach (string path in _assemblyLoaderDir)
+            // searched twice. The list is copied under the lock, as another thread may register a
+            // folder meanwhile.
+            string[] dirs;
+            lock (_syncRoot)
+                dirs = _assemblyLoaderDir.ToArray();
+            foreach (string path in dirs)
             {
                 fileName = "";
                 if (args.Name.IndexOf(',') != -1)
@@ -137,9 +144,9 @@ namespace CYBEREL.Common.Lib.Helpers
                     fileName = path + args.Name + ".dll";
                 if (File.Exists(fileName)) {
                     Assembly a = Assembly.LoadFile(fileName);
-                    // The file is loaded even when its full name does not match, and the search
-                    // then moves on to the next folder.
-                    if (a.FullName == args.Name)
+                    // The file is loaded even when its name does not match, and the search then
+                    // moves on to the next folder. A simple name is matched by name alone.
+                    if (a.FullName == args.Name || a.GetName().Name == args.Name)
                         return a;
                 }
                 sb.AppendLine(fileName);

@@ -67,7 +67,11 @@ namespace CYBEREL.Common.Lib.Helpers
             byte[] data = new byte[count];
             using (DeflateStream zip = new DeflateStream(ms, CompressionMode.Decompress))
             {
-                zip.Read(data, 0, data.Length);
+                // A single Read may return fewer bytes than asked for, so it is repeated until the
+                // buffer is full or the data ends.
+                int read = 0, numRead;
+                while (read < data.Length && (numRead = zip.Read(data, read, data.Length - read)) != 0)
+                    read += numRead;
             }
 
             return Encoding.UTF8.GetString(data, 0, data.Length);
@@ -93,7 +97,7 @@ namespace CYBEREL.Common.Lib.Helpers
             FileStream fileStream = File.Create(fileName + ".tmp");
 
             // First 4 bytes are original size
-            fileStream.Write(BitConverter.GetBytes(inStream.Length + prefixToAdd.Length + suffixToAdd.Length), 0, 4);
+            fileStream.Write(BitConverter.GetBytes(inStream.Length + Encoding.UTF8.GetByteCount(prefixToAdd) + Encoding.UTF8.GetByteCount(suffixToAdd)), 0, 4);
 
             DeflateStream zip = new DeflateStream(fileStream, CompressionMode.Compress);
 
@@ -168,6 +172,8 @@ namespace CYBEREL.Common.Lib.Helpers
                 }
                 catch (Exception ex)
                 {
+                    tempStream.Close();
+                    origStream.Close();
                     throw new Exception("ERROR: CompressionHelper.DecompressFile - predany soubor neni spravne kodovan do Base64, bloky " +
                         "musi byt kodovany po nasobcich 4!", ex);
                 }

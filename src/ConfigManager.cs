@@ -237,11 +237,9 @@ namespace CYBEREL.Common.Lib.Helpers
         public void RefreshSettings()
         {
             // provest refresh
-            string configFile = _instance.configFile;
-            // Clearing first is required, because SetUpAppSettings does nothing while an instance
-            // exists.
-            _instance = null;
-            SetUpAppSettings(configFile);
+            // This instance's own file is read again, and its settings are replaced in one step, so
+            // a reader meanwhile sees the old values or the new ones.
+            settings = new ConfigManager(configFile, true).settings;
         }
     }
 }

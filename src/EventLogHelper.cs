@@ -105,27 +105,35 @@ namespace CYBEREL.Common.Lib.Helpers
 
         public void logMessage(string message, string source, EventLogEntryType type)
         {
-            // Frame 1 is the immediate caller. When the call comes through another overload, the
-            // name appended is EventLogHelper.logMessage, not the original caller.
-            MethodBase mb = new StackTrace().GetFrame(1).GetMethod();
+            // The caller is the first frame outside EventLogHelper, also for calls through the
+            // other overloads.
+            StackTrace st = new StackTrace();
+            int frame = 1;
+            while (st.GetFrame(frame).GetMethod().DeclaringType == typeof(EventLogHelper))
+                frame++;
+            MethodBase mb = st.GetFrame(frame).GetMethod();
             message = message + " (" + mb.ReflectedType.Name + '.' + mb.Name + ")";
             source = source + eventLogPostFix;
             // Each source is set up at most once per instance. An existing source is deleted and
-            // recreated under the current log name.
-            if (!_registeredSources.Contains(source))
+            // recreated under the current log name. The lock keeps two threads from setting up the
+            // same source together.
+            lock (_registeredSources)
             {
-                // If creating the source fails, it is not recorded, so the next call tries again.
-                // WriteEntry is still attempted either way.
-                try
+                if (!_registeredSources.Contains(source))
                 {
-                    if (EventLog.SourceExists(source))
+                    // If creating the source fails, it is not recorded, so the next call tries again.
+                    // WriteEntry is still attempted either way.
+                    try
                     {
-                        EventLog.DeleteEventSource(source);
+                        if (EventLog.SourceExists(source))
+                        {
+                            EventLog.DeleteEventSource(source);
+                        }
+                        EventLog.CreateEventSource(source, (string.IsNullOrEmpty(eventLogPostFix) ? "" : eventLogPostFix) + log);
+                        _registeredSources.Add(source);
                     }
-                    EventLog.CreateEventSource(source, (string.IsNullOrEmpty(eventLogPostFix) ? "" : eventLogPostFix) + log);
-                    _registeredSources.Add(source);
+                    catch { } // ignore source creation exceptions :
                 }
-                catch { } // ignore source creation exceptions :
             }
 
             // EventLog maximum entry message size is 10000 characters:

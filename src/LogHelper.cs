@@ -133,11 +133,24 @@ namespace CYBEREL.Common.Lib.Helpers
             }
             catch (Exception ex)
             {
-                throw new Exception("Cannot create log, path " + curLogName + " is invalid", ex);
+                // Thrown on this thread the error would end the process, so it goes to the event
+                // log, and the writer is cleared so that the next message starts a new one.
+                lock (_lockQueue)
+                    _logThread = null;
+                try
+                {
+                    EventLogHelper.Instance.logMessage("Cannot create log, path " + curLogName + " is invalid", ex);
+                }
+                catch { }
             }
             finally
             {
-                if (logOut != null) logOut.Close();
+                // A close that fails after a failed write would end the process too.
+                try
+                {
+                    if (logOut != null) logOut.Close();
+                }
+                catch { }
             }
         }
 
@@ -209,10 +222,13 @@ namespace CYBEREL.Common.Lib.Helpers
             message = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss", new CultureInfo("en-us")) + " " + message;
             if (_isFullLog)
             {
-                // Frame 1 is the direct caller. For calls through the other overloads, that is
-                // LogHelper.logMessage itself.
-                StackFrame sf = new StackTrace().GetFrame(1);
-                MethodBase m = sf.GetMethod();
+                // The caller is the first frame outside LogHelper, also for calls through the
+                // other overloads.
+                StackTrace st = new StackTrace();
+                int frame = 1;
+                while (st.GetFrame(frame).GetMethod().DeclaringType == typeof(LogHelper))
+                    frame++;
+                MethodBase m = st.GetFrame(frame).GetMethod();
                 message += " (" + m.ReflectedType.Name + '.' + m.Name + ")";
             }
 

@@ -197,7 +197,9 @@ namespace CYBEREL.Common.Lib.Helpers
                         // cannot load, which fails the whole file.
                         foreach (Type type in assembly.GetTypes())
                         {
-                            if (MeetsCriteria(type))
+                            // Abstract classes and interfaces cannot be instantiated, so they are
+                            // passed over.
+                            if (!type.IsAbstract && MeetsCriteria(type))
                             {
                                 // CreateInstance needs a public parameterless constructor on each
                                 // matching type.

@@ -39,6 +39,11 @@ namespace CYBEREL.Common.Lib.Helpers.Tests
             Assert.ThrowsAny<Exception>(() => Assembly.Load(fullName));
             AssemblyHelper.InitAssemblyLoader(dir);
             Assert.NotNull(Assembly.Load(fullName).GetType("Probe"));
+
+            // A simple name, without version and culture, is found by the file's name alone.
+            string simpleName = name + "Simple";
+            TestFiles.Compile(dir, simpleName, "public class Simple { }");
+            Assert.NotNull(Assembly.Load(simpleName).GetType("Simple"));
         }
     }
 }

@@ -62,7 +62,13 @@ namespace CYBEREL.Common.Lib.Helpers.Tests
 
             Directory.CreateDirectory(confDir);
             TestFiles.WriteConfig(file, "Port", "8080");
-            Assert.Equal("8080", new PluginConfig().Config["port"]);
+            PluginConfig plugin = new PluginConfig();
+            Assert.Equal("8080", plugin.Config["port"]);
+
+            // A refresh reads the plug-in's own file again.
+            TestFiles.WriteConfig(file, "Port", "9090");
+            plugin.Config.RefreshSettings();
+            Assert.Equal("9090", plugin.Config["port"]);
         }
     }
 }

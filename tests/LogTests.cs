@@ -112,7 +112,7 @@ namespace CYBEREL.Common.Lib.Helpers.Tests
             new OwnEventLogHelper().logMessage(longMessage);
             string cut = LastEntry("CYBEREL CZ, s.r.o.", "CYBEREL Common").Message;
             Assert.Equal("Prekroceni maximalni delky, vice v logu...\n" + longMessage.Substring(0, 10000), cut);
-            Assert.Contains("EVENTLOG: prekroceni delky. Chyba: " + longMessage + " (EventLogHelper.logMessage)",
+            Assert.Contains("EVENTLOG: prekroceni delky. Chyba: " + longMessage + " (LogTests.EventLogHelper_PostFixAndLongMessage) (EventLogHelper.logMessage)",
                 WaitForLog(LogHelper.Instance.GetCurrentLogFileName(), longMessage));
         }
     }

@@ -15,6 +15,7 @@ namespace CYBEREL.Common.Lib.Helpers.Tests
             "public class High : TestModule, IExtraModule, IModulePriorityOrder { public int GetPriority() { return 1; } }" +
             "public class Plain : TestModule, IExtraModule { }" +
             "public class NoExtra : TestModule { }" +
+            "public abstract class AbstractModule : TestModule, IExtraModule { }" +
             "public class NotModule : IExtraModule { }";
 
         static string ModuleDir()
