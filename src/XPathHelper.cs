@@ -137,8 +137,9 @@ namespace CYBEREL.Common.Lib.Helpers
 
  
         /// <summary>
-        /// Deletes every element that none of the given expressions selects. Matches compare by
-        /// position, not by reference, because every Select returns new navigator objects.
+        /// Deletes every element that none of the given expressions selects and that holds no
+        /// selected element. Matches compare by position, not by reference, because every Select
+        /// returns new navigator objects.
         /// </summary>
         public static void Select(XPathNavigator document, params XPathExpression[] selects)
         {
@@ -170,9 +171,14 @@ namespace CYBEREL.Common.Lib.Helpers
                 selectedIter = document.Select(item);
                 foreach (XPathNavigator selected in selectedIter)
                 {
-                    // Linear search per match makes this O(elements × matches).
-                    xnode = ItemsList.Find(delegate(XPathNavigator compare) { return selected.ComparePosition(compare) == XmlNodeOrder.Same; });
-                    if (xnode != null) ItemsDict[xnode] = true;
+                    // The selected element and its ancestors are kept, so it is not deleted with an
+                    // ancestor. Linear search per element makes this O(elements × matches × depth).
+                    XPathNavigator up = selected.Clone();
+                    do
+                    {
+                        xnode = ItemsList.Find(delegate(XPathNavigator compare) { return up.ComparePosition(compare) == XmlNodeOrder.Same; });
+                        if (xnode != null) ItemsDict[xnode] = true;
+                    } while (up.MoveToParent());
                 }
             }
 

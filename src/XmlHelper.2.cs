@@ -91,11 +91,11 @@ namespace CYBEREL.Common.Lib.Helpers
 
         private static bool IsEmpty(object deser)
         {
-            // Only private instance fields are checked, and enum fields are skipped because they
-            // are never null. The object counts as empty when every other such field is null.
+            // Only private instance fields are checked, and enum fields are skipped. The object
+            // counts as empty when every other such field is unset.
             foreach (FieldInfo fi in deser.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
             {
-                if (!fi.FieldType.IsEnum && fi.GetValue(deser) != null)
+                if (!fi.FieldType.IsEnum && !isUnset(fi, fi.GetValue(deser)))
                 {
                     return false;
                 }
@@ -107,15 +107,15 @@ namespace CYBEREL.Common.Lib.Helpers
         private static void mergeXml(object objSource, object objTarget)
         {
 
-            // Only private instance fields are merged. A non-null field in the fragment fills an
-            // unset field in the target, or is combined with the target's value as shown below.
+            // Only private instance fields are merged. A field set in the fragment fills an unset
+            // field in the target, or is combined with the target's value as shown below.
             foreach (FieldInfo fval in objSource.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
             {
                 object oS = fval.GetValue(objSource);
-                if (oS != null)
+                if (!isUnset(fval, oS))
                 {
                     object oT = fval.GetValue(objTarget);
-                    if (oT == null)
+                    if (isUnset(fval, oT))
                     {
                         fval.SetValue(objTarget, oS);
                     }
@@ -170,6 +170,14 @@ namespace CYBEREL.Common.Lib.Helpers
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// A field is unset when it is null, or when a value-type field holds its default value.
+        /// </summary>
+        private static bool isUnset(FieldInfo field, object value)
+        {
+            return value == null || (field.FieldType.IsValueType && value.Equals(Activator.CreateInstance(field.FieldType)));
         }
 
         private static serializedType deserialize(string ConfigFile)

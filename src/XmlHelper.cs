@@ -10,8 +10,9 @@ namespace CYBEREL.Common.Lib.Helpers {
     /// </summary>
     public class XmlHelper {
         /// <summary>
-        /// Shared static state: concurrent validations overwrite each other's errors.
+        /// Errors of the last validation on this thread; each thread has its own.
         /// </summary>
+        [ThreadStatic]
         private static string _errs = "";
         /// <summary>
         /// errors veskere operace
@@ -237,7 +238,9 @@ namespace CYBEREL.Common.Lib.Helpers {
                     ret = new XmlDocument();
                     ret.LoadXml(tmp_baks);//nacteny fragment nema xml deklaraci, proto se prida
                     // Empty standalone argument means the declaration has no standalone attribute.
-                    ret.InsertBefore(ret.CreateXmlDeclaration("1.0", "utf-8", ""), ret.DocumentElement);
+                    // The whole document, returned as the parent of its root, keeps its own.
+                    if (!(ret.FirstChild is XmlDeclaration))
+                        ret.InsertBefore(ret.CreateXmlDeclaration("1.0", "utf-8", ""), ret.DocumentElement);
                     return ret;
                 } else {
                     return ret;
@@ -266,8 +269,8 @@ namespace CYBEREL.Common.Lib.Helpers {
                 //standartni validace celeho dokumentu
                 try {
                     sett.ValidationType = ValidationType.Schema;
-                    // The handler is added on each call, so reusing the same settings makes each
-                    // message appear several times.
+                    // Removed before it is added, so settings used again hold the handler once.
+                    sett.ValidationEventHandler -= new ValidationEventHandler(lValReader_ValidationEventHandler);
                     sett.ValidationEventHandler += new ValidationEventHandler(lValReader_ValidationEventHandler);
                     inputReader = System.Xml.XmlReader.Create(inputReader, sett);
                     internalValidateXML(inputReader);
@@ -301,8 +304,14 @@ namespace CYBEREL.Common.Lib.Helpers {
                         // ReadOuterXml moves to the next sibling, so the loop covers consecutive
                         // nodes at the same depth until the depth changes.
                         while (!inputReader.EOF && mDepth == inputReader.Depth) {
+                            // Whitespace, comments and other nodes between the elements are passed over.
+                            if (inputReader.NodeType != XmlNodeType.Element) {
+                                inputReader.Read();
+                                continue;
+                            }
 
                             sett.ValidationType = ValidationType.Schema;
+                            sett.ValidationEventHandler -= new ValidationEventHandler(lValReader_ValidationEventHandler);
                             sett.ValidationEventHandler += new ValidationEventHandler(lValReader_ValidationEventHandler);
 
 

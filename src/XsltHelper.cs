@@ -14,11 +14,11 @@ namespace CYBEREL.Common.Lib.Helpers
     public class XsltHelper
     {
         /// <summary>
-        /// Static list of include hrefs that no provider could resolve in the last XsltInclude
-        /// call. It is shared by every caller in the process, so concurrent transformations see
-        /// each other's entries.
+        /// List of include hrefs that no provider could resolve in this thread's last XsltInclude
+        /// call. Each thread has its own, so concurrent transformations keep their entries apart.
         /// </summary>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1051:DoNotDeclareVisibleInstanceFields")]
+        [ThreadStatic]
         public static List<string> Unresolved = new List<string>();
 
         /// <summary>
@@ -37,7 +37,8 @@ namespace CYBEREL.Common.Lib.Helpers
         public static XslCompiledTransform XsltInclude(XmlReader transXml, List<ResourceProvider> includeFilesProvider)
         {
             //Zajisteni predani vsech existujicich tezadavku
-            Unresolved.Clear();
+            // A new list for this thread, which may not have one yet.
+            Unresolved = new List<string>();
             //doclady XML, slouzi pro transformaci
             XmlDocument xmlDocStep = new XmlDocument();
             // The whole stylesheet must be loaded into a DOM, because include elements are
@@ -143,8 +144,8 @@ namespace CYBEREL.Common.Lib.Helpers
             string strOutput = "";
             try
             {
-                // GetTempFileName creates an empty file, so a file exists even when null is
-                // returned below.
+                // GetTempFileName creates an empty file; it is deleted again when null is returned
+                // below.
                 strOutput = System.IO.Path.GetTempFileName();
             }
             catch (Exception ex)
@@ -165,7 +166,9 @@ namespace CYBEREL.Common.Lib.Helpers
                 XslCompiledTransform transDoc = XsltInclude(transXml, includeFilesProvider);
                 if (Unresolved.Count > 0)
                 {
-                    // The empty temporary file created above is left on disk on this path.
+                    // The empty temporary file created above is closed and deleted on this path.
+                    outFile.Close();
+                    System.IO.File.Delete(strOutput);
                     return null;
                 }
                 //vyvola XSL transformaci
@@ -290,11 +293,19 @@ namespace CYBEREL.Common.Lib.Helpers
             // A null resolver keeps external DTDs and entities out when the transform output is
             // loaded.
             outputXml.XmlResolver = null;
-            string tempFile = Convert(inputXml, System.Xml.XmlReader.Create(transFileName));
+            string tempFile;
+            using (XmlReader transXml = System.Xml.XmlReader.Create(transFileName))
+                tempFile = Convert(inputXml, transXml);
             // Load throws if the output is not a single well-formed document, for example plain
-            // text output. The temporary file then stays on disk.
-            outputXml.Load(tempFile);
-            System.IO.File.Delete(tempFile);
+            // text output. The temporary file is deleted either way.
+            try
+            {
+                outputXml.Load(tempFile);
+            }
+            finally
+            {
+                System.IO.File.Delete(tempFile);
+            }
             return outputXml;
         }
     }

@@ -51,6 +51,8 @@ namespace CYBEREL.Common.Lib.Helpers.Tests
         public void Select_KeepsOnlySelectedElements()
         {
             Assert.Equal("<p n=\"2\">b</p>", Apply(n => XPathHelper.Select(n, X("/r"), X("//p[@n='2']"))));
+            // The ancestors of a selected element stay with it.
+            Assert.Equal("<p n=\"2\">b</p>", Apply(n => XPathHelper.Select(n, X("//p[@n='2']"))));
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using System.Xml;
 using System.Xml.Schema;
 using CYBEREL.Common.Lib.Helpers.ModuleConfigHelperGeneratedClasses.PohodaModule;
@@ -7,6 +8,17 @@ using Xunit;
 
 namespace CYBEREL.Common.Lib.Helpers.Tests
 {
+    /// <summary>
+    /// A configuration type with value-type fields.
+    /// </summary>
+    public class Limits
+    {
+        private int retriesField;
+        private int timeoutField;
+        public int Retries { get { return retriesField; } set { retriesField = value; } }
+        public int Timeout { get { return timeoutField; } set { timeoutField = value; } }
+    }
+
     public class XmlHelperTests
     {
         const string Schema =
@@ -55,12 +67,25 @@ namespace CYBEREL.Common.Lib.Helpers.Tests
             Assert.Equal("a", Validate(invalidSecond, XmlHelper.Validation.FirstSchemaOnly).DocumentElement.LocalName);
             Assert.Throws<Exception>(() => Validate(invalidSecond, XmlHelper.Validation.FirstSchemaOnly | XmlHelper.Validation.AllSiblings));
             Assert.Contains("'n'", XmlHelper.Errors);
+            // Another thread's validation leaves this thread's errors as they are.
+            Thread other = new Thread(() => Validate(string.Format(Wrapped, "2"), XmlHelper.Validation.FirstSchemaOnly));
+            other.Start();
+            other.Join();
+            Assert.Contains("'n'", XmlHelper.Errors);
+            // A comment between the siblings is passed over, and the sibling after it is still checked.
+            const string WithComment = "<wrap xmlns:t='urn:t'><t:a n='1'/><!-- dalsi --><t:a n='{0}'/></wrap>";
+            Assert.Equal("wrap", Validate(string.Format(WithComment, "2"), XmlHelper.Validation.FirstSchemaOnly | XmlHelper.Validation.AllSiblings).DocumentElement.Name);
+            Assert.Throws<Exception>(() => Validate(string.Format(WithComment, "x"), XmlHelper.Validation.FirstSchemaOnly | XmlHelper.Validation.AllSiblings));
+            Assert.Contains("'n'", XmlHelper.Errors);
 
             string valid = string.Format(Wrapped, "2");
             XmlDocument parent = Validate(valid, XmlHelper.Validation.FirstSchemaOnly | XmlHelper.Validation.AllSiblings);
             Assert.Equal("wrap", parent.DocumentElement.Name);
             Assert.Equal(3, parent.DocumentElement.ChildNodes.Count);
             Assert.Equal("wrap", Validate(valid, XmlHelper.Validation.FirstSchemaOnly | XmlHelper.Validation.NamespaceParentReturn).DocumentElement.Name);
+            // The parent of a root element is the document, which keeps its own declaration.
+            Assert.Equal("a", Validate("<?xml version='1.0' encoding='utf-8'?><a xmlns='urn:t' n='5'/>",
+                XmlHelper.Validation.FirstSchemaOnly | XmlHelper.Validation.NamespaceParentReturn).DocumentElement.Name);
             Assert.Null(Validate(valid, XmlHelper.Validation.FirstSchemaOnly | XmlHelper.Validation.NullReturn));
             Assert.Equal(Doc(valid).OuterXml, Validate(valid, XmlHelper.Validation.FirstSchemaOnly | XmlHelper.Validation.FullReturn).OuterXml);
 
@@ -134,6 +159,13 @@ namespace CYBEREL.Common.Lib.Helpers.Tests
 
             File.WriteAllText(Path.Combine(dir, "Module.Conf.Bad.xml"), "<configuration xmlns='" + ConfigNs + "'><XsltArguments><Param value='x'/></XsltArguments></configuration>");
             Assert.Throws<Exception>(() => XmlHelper<configuration>.Validate(file, ConfigSchema));
+
+            // A value-type field left at its default counts as unset, in the fragment and in the base.
+            File.WriteAllText(Path.Combine(dir, "Limits.xml"), "<Limits><Retries>3</Retries></Limits>");
+            File.WriteAllText(Path.Combine(dir, "Limits.Conf.Net.xml"), "<Limits><Timeout>30</Timeout></Limits>");
+            Limits limits = XmlHelper<Limits>.Validate(Path.Combine(dir, "Limits.xml"));
+            Assert.Equal(3, limits.Retries);
+            Assert.Equal(30, limits.Timeout);
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using System.Xml;
 using System.Xml.Xsl;
 using Xunit;
@@ -48,6 +49,13 @@ namespace CYBEREL.Common.Lib.Helpers.Tests
         {
             List<XsltHelper.ResourceProvider> none = new List<XsltHelper.ResourceProvider> { delegate(string name) { return ""; } };
             Assert.Null(XsltHelper.Convert(Input(), XmlReader.Create(new StringReader(Main)), none));
+            Assert.Equal(new[] { "inc.xsl" }, XsltHelper.Unresolved.ToArray());
+
+            // A transformation on another thread leaves this thread's list as it is.
+            Thread other = new Thread(() => File.Delete(XsltHelper.Convert(Input(), XmlReader.Create(new StringReader(Main)),
+                new List<XsltHelper.ResourceProvider> { Provide })));
+            other.Start();
+            other.Join();
             Assert.Equal(new[] { "inc.xsl" }, XsltHelper.Unresolved.ToArray());
         }
 
