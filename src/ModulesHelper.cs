@@ -131,16 +131,16 @@ namespace CYBEREL.Common.Lib.Helpers
             {
                 if (t.IsInterface)
                 {
-                    bool notMeetCriter = false;
+                    bool implemented = false;
                     foreach (Type intType in type.GetInterfaces())
                     {
                         if (intType.FullName == t.FullName)
                         {
-                            notMeetCriter = true;
+                            implemented = true;
                             break;
                         }
                     }
-                    if (!notMeetCriter)
+                    if (!implemented)
                         return false;
                 }
                 else

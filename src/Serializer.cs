@@ -65,10 +65,10 @@ namespace CYBEREL.Common.Lib.Helpers
             // The UTF-8 preamble written by the writer is consumed by this reader, so the string
             // starts at the XML declaration.
             StreamReader sr = new StreamReader(s, System.Text.Encoding.UTF8);
-            string poeResult = sr.ReadToEnd();
+            string result = sr.ReadToEnd();
             // Closing the writer also closes the memory stream, so this comes after the read.
             w.Close();
-            return poeResult;
+            return result;
         }
 
         public new type Deserialize(Stream stream)

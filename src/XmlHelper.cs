@@ -219,7 +219,7 @@ namespace CYBEREL.Common.Lib.Helpers {
                 } else if ((type & Validation.FullReturn) == Validation.FullReturn) {
                     return ret;
                 } else if ((type & Validation.FirstSchemaOnly) == Validation.FirstSchemaOnly) {
-                    string tmp_baks = ""; XmlNodeList ns = null;
+                    string fragmentXml = ""; XmlNodeList ns = null;
                     // schemaInfo is null when settings hold no schema, and indexing it then
                     // throws.
                     if (string.IsNullOrEmpty(schemaInfo["name"]) || string.IsNullOrEmpty(schemaInfo["namespaceURI"])
@@ -232,11 +232,11 @@ namespace CYBEREL.Common.Lib.Helpers {
                     // With AllSiblings or NamespaceParentReturn the parent of the first matching
                     // element is returned, siblings included.
                     if ((type & (Validation.AllSiblings | Validation.NamespaceParentReturn)) != 0)
-                        tmp_baks = ns[0].ParentNode.OuterXml;
+                        fragmentXml = ns[0].ParentNode.OuterXml;
                     else
-                        tmp_baks = ns[0].OuterXml;
+                        fragmentXml = ns[0].OuterXml;
                     ret = new XmlDocument();
-                    ret.LoadXml(tmp_baks);//nacteny fragment nema xml deklaraci, proto se prida
+                    ret.LoadXml(fragmentXml);//nacteny fragment nema xml deklaraci, proto se prida
                     // Empty standalone argument means the declaration has no standalone attribute.
                     // The whole document, returned as the parent of its root, keeps its own.
                     if (!(ret.FirstChild is XmlDeclaration))
