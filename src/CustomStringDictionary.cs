@@ -16,7 +16,7 @@ namespace CYBEREL.Common.Lib.Helpers
             {
                 if (ContainsKey(key))
                     return (string)base[key];
-                return ""; ;
+                return "";
             }
         }
     }

@@ -129,7 +129,7 @@ namespace CYBEREL.Common.Lib.Helpers
                         {
                             EventLog.DeleteEventSource(source);
                         }
-                        EventLog.CreateEventSource(source, (string.IsNullOrEmpty(eventLogPostFix) ? "" : eventLogPostFix) + log);
+                        EventLog.CreateEventSource(source, eventLogPostFix + log);
                         _registeredSources.Add(source);
                     }
                     catch { } // ignore source creation exceptions :
@@ -145,7 +145,7 @@ namespace CYBEREL.Common.Lib.Helpers
                 {
                     LogHelper.Instance.logMessage("EVENTLOG: prekroceni delky. Chyba: " + message);
                 }
-                catch { }; // ignorujeme pokud to nelogne do log souboru
+                catch { } // ignorujeme pokud to nelogne do log souboru
 
                 message = "Prekroceni maximalni delky, vice v logu...\n" + message.Substring(0, maxEventLogMsgSize);
             }

@@ -44,7 +44,7 @@ namespace CYBEREL.Common.Lib.Helpers
             // Removing both entries and re-adding runs AddEvent again, so the index resets to 0
             // and an empty table gets a blank row.
             actualIndex.Remove(key);
-            (this as Dictionary<string, DataTable>).Remove(key);
+            Remove(key);
             Add(key, newDataTable);
         }
         public DataTable GetTable(string key)

@@ -129,8 +129,8 @@ namespace CYBEREL.Common.Lib.Helpers
                         }
                         else if (fval.FieldType.IsArray)
                         {
-                            Array aT = ((Array)oT);
-                            Array aS = ((Array)oS);
+                            Array aT = (Array)oT;
+                            Array aS = (Array)oS;
                             // Arrays are concatenated with the target's items first. A target of 2
                             // and a source of 3 give 5 elements, the fragment's items at indexes 2
                             // to 4.

@@ -64,11 +64,7 @@ namespace CYBEREL.Common.Lib.Helpers
                 // not disturb this loop.
                 foreach (XmlNode External in includeElements)
                 {
-                    // klonovani zbevce (protoze bude celkem modifikovan)
-                    XmlNode clonedExternal = External.Clone();
-                    // Only the href is read from the clone; the original node is the one replaced
-                    // in the document.
-                    XmlAttribute extHref = clonedExternal.Attributes["href"];
+                    XmlAttribute extHref = External.Attributes["href"];
                     //pokud je policko href vyplnene = je tam napsan soubor k vypsani
                     if (!string.IsNullOrEmpty(extHref.Value))
                     {
@@ -106,10 +102,9 @@ namespace CYBEREL.Common.Lib.Helpers
                             externalXml.LoadXml(externalDoc);
 
                             // vytvoreni a pridani fragmentu do XML dokumentu
-                            XmlDocumentFragment reference;
                             // A fragment lets all children of the included root be inserted in one
                             // step, at the include's position.
-                            reference = xmlDocStep.CreateDocumentFragment();
+                            XmlDocumentFragment reference = xmlDocStep.CreateDocumentFragment();
                             // Only the content of the included root is kept; its own element and
                             // attributes are dropped. Namespace declarations on that root are not
                             // carried over with it.
